@@ -55,6 +55,11 @@ partial class MainClass
         
         return list[name];
     }
+
+    static void HandleException(Object sender, UnhandledExceptionEventArgs e)
+    {
+        Console.Error.WriteLine(e.ExceptionObject);
+    }
     
     static MainClass()
     {
