@@ -27,15 +27,13 @@ partial class MainClass
         pm.LoadAsStandard(list["Produire.Data.Base, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],  "Produire.Data.Base.dll");
         pm.LoadAsStandard(list["Produire.Data.Grid, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],  "Produire.Data.Grid.dll");
         
-        Assembly entryAssembly = Assembly.GetEntryAssembly();
-
         ScriptEngine.SetMessageNotifierName("Produire.ConsoleMessageNotifier, Produire.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
         se = new ScriptEngine();
         se.ApplicationArguments = args;
         se.SetDreamer();
         se.SetDebugHost(new Produire.Debugger.ConsoleDebugger());
 
-        ProduireFile runfile = ProduireFile.Load(entryAssembly, "ProcessTsuisekiKun", "ProcessTsuisekiKun.rdrx");
+        ProduireFile runfile = ProduireFile.Load(Assembly.GetEntryAssembly(), "ProcessTsuisekiKun", "ProcessTsuisekiKun.rdrx");
         if (runfile != null)
 		    se.Run(runfile, pm);
     }
@@ -84,7 +82,6 @@ partial class MainClass
     [STAThreadAttribute]
     public static void Main(string[] args){
         
-        MainClass   mc = new MainClass();   
-        mc.RunCode(args);
+        new MainClass().RunCode(args);
  }
 }
